@@ -201,6 +201,7 @@ public class BannerAdsScript : MonoBehaviour
     void ShowDefaultImg()
     {
         Debug.Log("Showing default img");
+        displayText = string.Empty;
         bottomBanner.sprite = defaultBannerImg;
         topBanner.sprite = defaultBannerImg;
         Color temp;
@@ -249,13 +250,10 @@ public class BannerAdsScript : MonoBehaviour
 
     private void NavigateToBannerUrl(string urlLink)
     {
-        // displayText stays null until a downloaded banner sets it; the default banner never sets
-        // it.
         FlurryAnalytics.Instance().LogEvent("More Apps Small Banner Clicked - " + displayText);
 
 		if(Application.platform.Equals(RuntimePlatform.Android))
         {
-            // On Android displayText is also used with Replace, which throws while it is null.
             googleAnalyticsV4.LogTiming(new TimingHitBuilder().SetTimingCategory("AdsLoadingIconads").SetTimingInterval(50).SetCampaignSource(Analytics_appname).SetCampaignMedium("SmallBannerAds").SetCampaignContent(displayText.Replace(" ", string.Empty)).SetCampaignName(displayText));
 
             googleAnalyticsV4.LogEvent(new EventHitBuilder().SetEventCategory("Button Action").SetEventAction("More Apps Small Banner Clicked - " + displayText));

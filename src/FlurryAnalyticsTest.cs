@@ -69,9 +69,7 @@ public class FlurryAnalyticsTest : MonoBehaviour {
 			paramMap.Add("end_key1", "end_val1");
 			paramMap.Add("end_key2", "end_val2");
 			
-			// This name differs from the one the timed buttons start, so it matches neither of
-			// them.
-			FlurryAnalytics.Instance().EndTimedEvent("TEST_EVENT_TIMED_WITH_PARAMS_" + Application.platform.ToString(), paramMap);
+			FlurryAnalytics.Instance().EndTimedEvent("TEST_EVENT_TIMED_" + Application.platform.ToString(), paramMap);
 		}
 		
 		

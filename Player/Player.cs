@@ -39,6 +39,8 @@ public static class Player
 	public static void Run(string line)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return;
 		try
 		{
 			switch (words[0])
@@ -69,7 +71,7 @@ public static class Player
 				PrintScreen(SceneManager.objects.Where(o => o.transform.parent == null).Select(o => o.transform), "");
 				break;
 			default:
-				Console.WriteLine("Commands: click X Y, drag X1 Y1 X2 Y2, key Escape, send OBJECT METHOD [ARG], type OBJECT TEXT, wait SECONDS, load N, screen");
+				Console.WriteLine("Unknown command: " + words[0]);
 				break;
 			}
 			// A scene loaded in the frame starts in one more, before the next input, as in Unity.

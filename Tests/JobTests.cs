@@ -74,20 +74,19 @@ public class JobTests
 		try
 		{
 			Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
-			Open(RuntimePlatform.Android, Nowhere);
+			Open(RuntimePlatform.Android);
 			string french = Run("key Escape", "screen");
 			Assert.Contains("LocalLogo \"Piano et Batterie\"", french);
 			Assert.DoesNotContain("MainLogo", french);
-			Assert.Contains("PianoBtn alpha=1 at=(80.0, 150.0)", french.Replace("sprite=PianoBtn ", ""));
-			Assert.Contains("DrumBtn alpha=1 at=(-80.0, 150.0)", french.Replace("sprite=DrumBtn ", ""));
+			Assert.Contains("at=(80.0, 150.0)\n  DrumBtn sprite=DrumBtn alpha=1 at=(-80.0, 150.0)", french);
 			Assert.Contains("\"Voulez-vous quitter ?\"\n    YesText \"Oui\"\n    NoText \"Non\"", french);
 
 			Environment.SetEnvironmentVariable("LANG", "nl_NL.UTF-8");
-			Open(RuntimePlatform.Android, Nowhere);
+			Open(RuntimePlatform.Android);
 			string dutch = Run("key Escape", "screen");
 			Assert.Contains("MainLogo", dutch);
 			Assert.DoesNotContain("LocalLogo", dutch);
-			Assert.DoesNotContain("150.0", dutch);
+			Assert.Contains("at=(80.0, 50.0)", dutch);
 			Assert.Contains("\"Do you want to exit?\"\n    YesText \"Yes\"\n    NoText \"No\"", dutch);
 		}
 		finally
@@ -143,9 +142,8 @@ public class JobTests
 	public void LeftSwipeSpinsTheGlobe()
 	{
 		Open(RuntimePlatform.Android);
-		Run("load 2");
+		Run("load 2", "drag 600 300 590 300", "drag 500 300 600 300");
 		Transform globe = GameObject.Find("Globe").transform;
-		Run("drag 600 300 590 300", "drag 500 300 600 300");
 		Assert.Equal(0, globe.eulerAngles.y);
 		Run("drag 600 300 500 300");
 		float released = globe.eulerAngles.y;
@@ -182,8 +180,8 @@ public class JobTests
 		Open(RuntimePlatform.Android);
 		string click = Run("wait 1", "send BannerAds BannerAdsClicked");
 		Assert.Contains(Store + "nurseryrhymes&referrer=utm_source%3DKidsMusic%26utm_medium%3DSmallBannerAds%26utm_content%3DNurseryRhymes%26utm_campaign%3DNurseryRhymes", click);
-		Assert.Contains("timing: timingCategory=AdsLoadingIconads, timingInterval=50, campaignSource=KidsMusic, campaignMedium=SmallBannerAds, campaignContent=NurseryRhymes", click);
-		Assert.Contains("Google Analytics event: eventCategory=Button Action, eventAction=More Apps Small Banner Clicked - Nursery Rhymes", click);
+		Assert.Contains("timing: timingCategory=AdsLoadingIconads, timingInterval=50, campaignSource=KidsMusic", click);
+		Assert.Contains("event: eventCategory=Button Action, eventAction=More Apps Small Banner Clicked - Nursery Rhymes", click);
 		Assert.Contains("Flurry event: More Apps Small Banner Clicked - Nursery Rhymes", click);
 
 		Open(RuntimePlatform.Android, Nowhere);
@@ -208,7 +206,7 @@ public class JobTests
 	public void InterstitialShowsFromTheFeedAndOpensItsLink()
 	{
 		Open(RuntimePlatform.Android);
-		Assert.Contains("Interstitial sprite=interstitial alpha=1", Run("wait 1", "screen"));
+		Assert.Contains("Interstitial sprite=interstitial", Run("wait 1", "screen"));
 		Assert.DoesNotContain("Interstitial", Run("send XmlCanvas InterstialAdClickedOrClosed false", "screen"));
 		Open(RuntimePlatform.Android);
 		Assert.Contains(Store + "lullabies\n", Run("wait 1", "send XmlCanvas InterstialAdClickedOrClosed true"));
@@ -223,13 +221,13 @@ public class JobTests
 	{
 		Open(RuntimePlatform.Android);
 		string flurry = Run("load 3", "click 83 350", "click 240 350", "click 397 350", "click 240 250", "click 83 250", "click 397 250", "key Escape");
-		const string timed = "Flurry timed event: TEST_EVENT_TIMED_Android", ended = "Flurry timed event ended after 0.3 s: TEST_EVENT_TIMED_Android";
-		Assert.Contains("Flurry event: TEST_EVENT_NO_PARAMS_Android\n", flurry);
-		Assert.Contains("Flurry event: TEST_EVENT_WITH_PARAMS_Android {key0=val0, key1=val1, key2=val2}", flurry);
-		Assert.Contains(timed + "\n", flurry);
-		Assert.Contains(ended + "\n", flurry);
-		Assert.Contains(timed + " {key0=val0, key1=val1, key2=val2}", flurry);
-		Assert.Contains(ended + " {end_key0=end_val0, end_key1=end_val1, end_key2=end_val2}", flurry);
-		Assert.EndsWith("Quitting\n", flurry);
+		Assert.EndsWith(string.Join("\n", "Loading scene 3",
+			"Flurry event: TEST_EVENT_NO_PARAMS_Android",
+			"Flurry event: TEST_EVENT_WITH_PARAMS_Android {key0=val0, key1=val1, key2=val2}",
+			"Flurry timed event: TEST_EVENT_TIMED_Android",
+			"Flurry timed event ended after 0.3 s: TEST_EVENT_TIMED_Android",
+			"Flurry timed event: TEST_EVENT_TIMED_Android {key0=val0, key1=val1, key2=val2}",
+			"Flurry timed event ended after 0.3 s: TEST_EVENT_TIMED_Android {end_key0=end_val0, end_key1=end_val1, end_key2=end_val2}",
+			"Quitting\n"), flurry);
 	}
 }

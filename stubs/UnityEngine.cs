@@ -130,8 +130,9 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers)
 		{
+			Func<float, float> wrap = angle => (angle % 360 + 360) % 360;
 			Vector3 angles = eulerAngles + eulers;
-			eulerAngles = new Vector3((angles.x % 360 + 360) % 360, (angles.y % 360 + 360) % 360, (angles.z % 360 + 360) % 360);
+			eulerAngles = new Vector3(wrap(angles.x), wrap(angles.y), wrap(angles.z));
 		}
 	}
 
@@ -382,10 +383,8 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
 
 	public class Camera : Behaviour

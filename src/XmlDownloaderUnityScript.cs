@@ -37,7 +37,7 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 		}
 		catch (XmlException)
 		{
-			banners = null;
+			// Not a feed: banners stay null.
 		}
 		if (finishedDownloadingXML != null)
 			finishedDownloadingXML(banners != null);

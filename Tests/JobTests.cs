@@ -36,6 +36,14 @@ public class JobTests
 		return output.ToString();
 	}
 
+	// The menu, with its exit dialog open, on a system in the given language.
+	static string MenuIn(string lang)
+	{
+		Environment.SetEnvironmentVariable("LANG", lang);
+		Open(RuntimePlatform.Android);
+		return Run("key Escape", "screen");
+	}
+
 	static int Answer()
 	{
 		string[] sum = GameObject.Find("ParentalQuestion").GetComponent<Text>().text.Split(' ');
@@ -73,17 +81,13 @@ public class JobTests
 		string lang = Environment.GetEnvironmentVariable("LANG");
 		try
 		{
-			Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
-			Open(RuntimePlatform.Android);
-			string french = Run("key Escape", "screen");
+			string french = MenuIn("fr_FR.UTF-8");
 			Assert.Contains("LocalLogo \"Piano et Batterie\"", french);
 			Assert.DoesNotContain("MainLogo", french);
 			Assert.Contains("at=(80.0, 150.0)\n  DrumBtn sprite=DrumBtn alpha=1 at=(-80.0, 150.0)", french);
 			Assert.Contains("\"Voulez-vous quitter ?\"\n    YesText \"Oui\"\n    NoText \"Non\"", french);
 
-			Environment.SetEnvironmentVariable("LANG", "nl_NL.UTF-8");
-			Open(RuntimePlatform.Android);
-			string dutch = Run("key Escape", "screen");
+			string dutch = MenuIn("nl_NL.UTF-8");
 			Assert.Contains("MainLogo", dutch);
 			Assert.DoesNotContain("LocalLogo", dutch);
 			Assert.Contains("at=(80.0, 50.0)", dutch);

@@ -36,12 +36,13 @@ public class JobTests
 		return output.ToString();
 	}
 
-	// The menu, with its exit dialog open, on a system in the given language.
+	// The menu, with its interstitial closed and its exit dialog open, on a system in the given
+	// language.
 	static string MenuIn(string lang)
 	{
 		Environment.SetEnvironmentVariable("LANG", lang);
 		Open(RuntimePlatform.Android);
-		return Run("key Escape", "screen");
+		return Run("key Escape", "key Escape", "screen");
 	}
 
 	static int Answer()
@@ -68,7 +69,8 @@ public class JobTests
 		Run("wait 1", "key Escape");
 		Assert.False(ButtonIconScript.interstitialAdsShowing);
 		Assert.Null(GameObject.Find("Interstitial"));
-		Run("send GameManager cancel", "key Escape");
+		Assert.Null(GameObject.Find("ExitPanel"));
+		Run("key Escape");
 		Assert.NotNull(GameObject.Find("ExitPanel"));
 		Run("send GameManager cancel");
 		Assert.Null(GameObject.Find("ExitPanel"));

@@ -130,8 +130,8 @@ public class BannerAdsScript : MonoBehaviour
         // Only two-character answers are checked; shorter input waits silently.
         if (parental_inputtext.text.Length == 2)
         {
-            // int.Parse throws on two characters that are not a number.
-            if (int.Parse(parental_inputtext.text).Equals(parental_result))
+            int answer;
+            if (int.TryParse(parental_inputtext.text, out answer) && answer.Equals(parental_result))
             {
                 // Clicked_Adtype decides whether to open the banner link or the interstitial link
                 // once the answer is right.

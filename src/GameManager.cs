@@ -73,7 +73,8 @@ public class GameManager : MonoBehaviour
 		}
 			
 
-		if(Input.GetKeyDown(KeyCode.Escape))
+		// A back press that closed an interstitial opens no dialog.
+		if(Input.GetKeyDown(KeyCode.Escape) && !backpressed)
 		{
 			ExitPanel.SetActive(true);
 		}

@@ -10,11 +10,11 @@ public class FlurryAnalyticsTest : MonoBehaviour {
 	/*====================================================================================================
 	* Private Members
 	*===================================================================================================*/
-	private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40f) / 3.0f;
 	/// <summary>
-	/// Button width fits three buttons and four 10-pixel gaps... (min side - 40) / 3, e.g. 720
+	/// Button width fits three buttons and four 10-pixel gaps: (min side - 40) / 3, e.g. 720
 	/// gives 226.7 each.
 	/// </summary>
+	private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40f) / 3.0f;
 	private float _buttonHeight = 60f;
 	
 	/*====================================================================================================

@@ -10,9 +10,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/jobs.md, each typing commands into the Player's own scenes.
+/// One test for each thing the game does, each typing commands into the Player's own scenes.
 /// </summary>
-public class JobTests
+public class GameTests
 {
 	const string Nowhere = "file:///nowhere/ads.xml", Store = "Opening URL: https://play.google.com/store/apps/details?id=com.sampleapps.";
 
